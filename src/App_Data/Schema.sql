@@ -1,0 +1,2 @@
+CREATE TABLE Scrip (Token INTEGER, MktSegId INTEGER, Symbol TEXT, Description TEXT, PRIMARY KEY (Token, MktSegId));
+CREATE TABLE Tick (Time TEXT, BuyQty INTEGER, BuyPrice REAL, SellPrice REAL, SellQty INTEGER, LTP REAL, Volume INTEGER, ATP REAL, Token INTEGER, MktSegId INTEGER);
