@@ -95,7 +95,7 @@ def test_tablet_request():
     session.headers["User-Agent"] = "Mozilla/5.0 (iPad) Mobile"
     url = BASE + "?ReqPageId=MarketMovement&Desc=Pick%20a%20scrip&ReqMktSeg=NSE_CM"
     page = session.get(url).text
-    assert ">Symbol Lookup<" in page and ">Pick a scrip<" in page and re.findall(r'<option[^>]*value="(\w+)"', page) == ["NSE_CM"]
+    assert ">Symbol Lookup<" in page and "Pick a scrip" in page and re.findall(r'<option[^>]*value="(\w+)"', page) == ["NSE_CM"]
     assert ">Not allowed<" in session.get(url + "&LOGINALLOWEDERROR=Not%20allowed").text
     page = postback(session, page, url, hidSelToken="1660", hidSelSegId="NSE_CM", **{"LookupUC$txtSymbol": "I", "LookupUC$btnGo": "Go"})
     assert re.findall(r'checked="checked"[^>]*><label[^>]*><a[^>]*>(\w+)', page.text) == ["ITC"]

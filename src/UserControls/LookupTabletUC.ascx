@@ -1,6 +1,5 @@
 <%@ Control Inherits="UserControls_LookupTabletUC" %>
 <asp:Panel ID="pnlLookup" runat="server">
-<asp:Label ID="lblCaption" runat="server" />
 <asp:DropDownList ID="ddlExchange" runat="server" />
 <asp:TextBox ID="txtSymbol" runat="server" />
 <asp:Button ID="btnGo" runat="server" Text="Go" />

@@ -98,7 +98,6 @@ public class FTReportGridUC : UserControl
 public class UserControls_LookupTabletUC : UserControl
 {
     protected Panel pnlLookup;
-    protected Label lblCaption;
     protected Label lblErrMsg;
     protected DropDownList ddlExchange;
     protected TextBox txtSymbol;
@@ -130,7 +129,7 @@ public class UserControls_LookupTabletUC : UserControl
             ddlExchange.Items.Clear();
             ddlExchange.Items.Add(RequestMarketSegment);
         }
-        lblCaption.Text = Server.HtmlEncode(RequestingPageDetails);
+        pnlLookup.GroupingText = Server.HtmlEncode(RequestingPageDetails);
         pnlLookup.CssClass = IsMobileDevice ? "LookupMobile" : "Lookup";
     }
 
