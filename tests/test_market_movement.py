@@ -14,7 +14,7 @@ def signed_in():
 
 def postback(session, page, url=PAGE, **fields):
     data = dict(re.findall(r'name="(__\w+|hid\w+)" id="\w+" (?:type="hidden" )?value="([^"]*)"', page))
-    return session.post(url, data={**data, **fields}, headers=session.headers)
+    return session.post(url, data={**data, **fields})
 
 
 def times(page):
