@@ -40,16 +40,6 @@ public class MarketMovement : FT.BasePage,System.Web.SessionState.IRequiresSessi
 
     #endregion Member Variables
 
-    #region Properties
-
-    protected System.Web.Profile.DefaultProfile Profile
-    { get { return ((System.Web.Profile.DefaultProfile)this.Context.Profile); } }
-
-    protected ASP.global_asax ApplicationInstance
-    { get { return ((ASP.global_asax)this.Context.ApplicationInstance); } }
-
-    #endregion Properties
-
     #region Methods
 
     protected void Page_Load(object sender, EventArgs e)
