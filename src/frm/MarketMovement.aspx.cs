@@ -13,7 +13,7 @@ using HtmlTextWriter = System.Web.UI.HtmlTextWriter;
 
 #endregion NameSpaces
 
-public class MarketMovement : FT.BasePage,System.Web.SessionState.IRequiresSessionState
+public class MarketMovement : FT.BasePage
 {
     #region Member Variables
 
