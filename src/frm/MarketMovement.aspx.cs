@@ -313,7 +313,7 @@ public class MarketMovement : FT.BasePage
             {
                 if (Request.QueryString["Module"] == "OE")
                 {
-                    strExAllowed = CommonMethods.AllowedExchInstForOE(true, true, true, true, objUser.LoginAllowed, (List<string>)null, true);
+                    strExAllowed = CommonMethods.AllowedExchInstForOE(true, true, true, true, objUser.LoginAllowed, null, true);
                 }
             }
             else
