@@ -1,7 +1,6 @@
 #region NameSpaces
 
 using System;
-using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Web.UI.WebControls;
